@@ -1,7 +1,6 @@
 // Stand-in for the notification service that the programs call; not part of the project's own code.
 namespace Torvilix.RND.WCF.WebSockect.Service
 {
-   using Clients;
    using Contract;
    using Interfaces;
    using System;
