@@ -42,6 +42,7 @@ namespace Torvilix.RND.WCF.WebSockect.Clients
          }
          // Runs only after the loop ends, so the subscription lasts for the whole session.
          program.UnsubscribeForNotification();
+         program.NotificationServiceClient.Abort();
       }
 
       #region Properties

@@ -55,6 +55,7 @@ namespace Torvilix.RND.WCF.WebSockect.Listener
                 Console.WriteLine($"Write message and press ENTER to send the notification\n");
             }
             p.UnsubscribeForNotification();
+            p.NotificationServiceClient.Abort();
             
 
         }
