@@ -14,9 +14,9 @@ namespace Torvilix.RND.WCF.WebSockect.Tests
    /// </summary>
    public class ProgramTests : IDisposable
    {
-      private const string Clients = "001_TorvilixRNDWCFWebSockectClients/Torvilix.RND.WCF.WebSockect.Clients";
-      private const string Listener = "002_TorvilixRNDWCFWebSockectListener/Torvilix.RND.WCF.WebSockect.Listener";
-      private const string Sender = "003_TorvilixRNDWCFWebSockectSender/Torvilix.RND.WCF.WebSockect.Sender";
+      private const string Clients = "Torvilix.RND.WCF.WebSockect.Clients/Torvilix.RND.WCF.WebSockect.Clients";
+      private const string Listener = "Torvilix.RND.WCF.WebSockect.Listener/Torvilix.RND.WCF.WebSockect.Listener";
+      private const string Sender = "Torvilix.RND.WCF.WebSockect.Sender/Torvilix.RND.WCF.WebSockect.Sender";
       private const string ListenerReady = "Write message and press ENTER to send the notification";
       private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
       private readonly List<Running> _started = new List<Running>();
