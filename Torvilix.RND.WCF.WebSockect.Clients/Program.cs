@@ -18,7 +18,7 @@ namespace Torvilix.RND.WCF.WebSockect.Clients
       /// Every member of NotificationType, so the client subscribes to and later unsubscribes from
       /// all kinds at once.
       /// </summary>
-      private readonly List<NotificationType> _notificationTypes = ((NotificationType[])Enum.GetValues(typeof(NotificationType))).Cast<NotificationType>().ToList();
+      private readonly List<NotificationType> _notificationTypes = Enum.GetValues(typeof(NotificationType)).Cast<NotificationType>().ToList();
       private InstanceContext _instanceContext;
 
       private static void Main(string[] args)
