@@ -81,12 +81,11 @@ namespace Torvilix.RND.WCF.WebSockect.Listener
 
         private void SendNotification(string msg)
         {
-            var myNotificationServiceClient = NotificationServiceClient;
             Notification notification=new Notification();
             notification.NotificationMsg = msg;
             // Local time of posting, stamped here by the sender.
             notification.PostingTime = DateTime.Now;
-            myNotificationServiceClient.SendNotification(notification);
+            NotificationServiceClient.SendNotification(notification);
         }
 
     }

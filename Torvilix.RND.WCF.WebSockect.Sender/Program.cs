@@ -28,11 +28,10 @@ namespace Torvilix.RND.WCF.WebSockect.Sender
 
         public void SendNotification()
         {
-            NotificationServiceClient notificationServiceClient = NotificationServiceClient;
             var notification = new Notification();
             notification.NotificationMsg = "This is my first Notification";
             notification.PostingTime = DateTime.Now;
-            notificationServiceClient.SendNotification(notification);
+            NotificationServiceClient.SendNotification(notification);
 
         }
         static void Main(string[] args)
